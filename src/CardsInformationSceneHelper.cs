@@ -94,9 +94,8 @@ public class CardsInformationSceneHelper : MonoBehaviour
             SortHorizontal.gameObject.SetActive(false);
             SortVertical.gameObject.SetActive(true);
 
-            // Integer division gives a count that always rounds up by one step: 0 cards gives 1, 5
-            // gives 2, 12 gives 3.
-            ContentCard.GetComponent<GridLayoutGroup>().constraintCount = (AllCards + 5) / 5;
+            // Rounds up like SortFilter: 0 cards gives 0, 5 gives 1, 12 gives 3.
+            ContentCard.GetComponent<GridLayoutGroup>().constraintCount = (AllCards + 4) / 5;
             
             SortHorizont = false;
         }

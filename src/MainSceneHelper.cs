@@ -105,14 +105,13 @@ public class MainSceneHelper : MonoBehaviour
         if (language == "rus")
         {
             substrings = RuNews.Split(delimiter);
-            // Convert.ToInt32 throws FormatException when no news is stored yet, because an empty
-            // string splits into one empty field.
-            versionnews = Convert.ToInt32(substrings[0]);
+            // No stored news yet splits into one empty field, read as version 0.
+            versionnews = substrings[0] == "" ? 0 : Convert.ToInt32(substrings[0]);
         }
         else if (language == "eng")
         {
             substrings = EnNews.Split(delimiter);
-            versionnews = Convert.ToInt32(substrings[0]);
+            versionnews = substrings[0] == "" ? 0 : Convert.ToInt32(substrings[0]);
         }
 
         // Seconds since 3 Feb 2018 UTC, not the Unix epoch. An int holds about 68 years of
@@ -140,9 +139,8 @@ public class MainSceneHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills the three hint texts for the saved language; unknown codes get English. Several
-    /// branches mix in English or another language's sentences, so check each branch on its own
-    /// before editing it.
+    /// Fills the three hint texts for the saved language; unknown codes get English. Some branches
+    /// still show English sentences where no translation was written.
     /// </summary>
     private void MiddleText()
     {
@@ -175,17 +173,17 @@ public class MainSceneHelper : MonoBehaviour
         {
             TextMidlle1.text = "La aplicación está en prueba beta abierta." + nl + "La aplicación utiliza la conexión a Internet para mostrar información!" + nl + "Puede activar (true) 'Save Local Data' en la configuración (esquina superior izquierda de la pantalla), luego la aplicación descargará todas las imágenes y las almacenará localmente.";
 
-            TextMidlle2.text = "The speed of the application depends on the quality of your Internet connection!" + nl + "If you turn on 'Save Local Data' (true), then the first time the data is loaded, the application can 'close' - if this happens - restart it!" + nl + "If you have any questions or suggestions write to us in our group in VK!";
+            TextMidlle2.text = "¡La velocidad de la aplicación depende de la calidad de su conexión a Internet!" + nl + "Si activa 'Save Local Data' (true), la primera vez que se cargan los datos, la aplicación puede 'cerrar'; si esto sucede, ¡reinícielo!" + nl + "Si tiene alguna pregunta o sugerencia, ¡escríbenos a nuestro grupo en VK!";
 
-            TextMidlle3.text = "P.s. Positive reviews on the 'Google Play Market' - very motivate us!" + nl + "Thank you for that! :)";
+            TextMidlle3.text = "P.s. Opiniones positivas sobre el 'Google Play Market' - ¡muy motivados!" + nl + "¡Gracias por eso! :)";
         }
         else if (language == "ita")
         {
             TextMidlle1.text = "The application is in open beta test." + nl + "The application uses the Internet connection to display information!" + nl + "You can turn on (true) 'Save Local Data' in the settings (top left corner of the screen) - then the application will download all the images and store them locally.";
 
-            TextMidlle2.text = "¡La velocidad de la aplicación depende de la calidad de su conexión a Internet!" + nl + "Si activa 'Save Local Data' (true), la primera vez que se cargan los datos, la aplicación puede 'cerrar'; si esto sucede, ¡reinícielo!" + nl + "Si tiene alguna pregunta o sugerencia, ¡escríbenos a nuestro grupo en VK!";
+            TextMidlle2.text = "The speed of the application depends on the quality of your Internet connection!" + nl + "If you turn on 'Save Local Data' (true), then the first time the data is loaded, the application can 'close' - if this happens - restart it!" + nl + "If you have any questions or suggestions write to us in our group in VK!";
 
-            TextMidlle3.text = "P.s. Opiniones positivas sobre el 'Google Play Market' - ¡muy motivados!" + nl + "¡Gracias por eso! :)";
+            TextMidlle3.text = "P.s. Positive reviews on the 'Google Play Market' - very motivate us!" + nl + "Thank you for that! :)";
         }
         else if (language == "kor")
         {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections;
 
-public class OldQuizSceneHelper : MonoBehaviour
+public class QuizSceneHelper : MonoBehaviour
 {
     public int ChooseCharacteristiccorrectCards;
     public int OldChooseCharacteristiccorrectCards;
@@ -308,8 +308,8 @@ public class OldQuizSceneHelper : MonoBehaviour
         int i = 0;
         while (i < 1)
         {
-            // Random.Range(1, 4) gives 1 to 3, and it never repeats the last value.
-            DescriptioncorrectCards = Random.Range(1, 4);
+            // Random.Range(1, 5) gives 1 to 4, and it never repeats the last value.
+            DescriptioncorrectCards = Random.Range(1, 5);
             if (DescriptioncorrectCards != OldDescriptioncorrectCards)
             {
                 i = 1;
@@ -575,8 +575,7 @@ public class OldQuizSceneHelper : MonoBehaviour
             BoolCalculationReward = true;
 
             // A new best wins over the tier messages below, so a record round shows text 231 and
-            // not its score tier. A round of exactly 60000 falls through every tier and leaves
-            // RewardText1 as it was.
+            // not its score tier.
             if (BestResult < System.Convert.ToInt32(FullReward))
             {
                 RewardText1.GetComponent<LocalizationHere>().numberText = 231;
@@ -604,7 +603,7 @@ public class OldQuizSceneHelper : MonoBehaviour
                 RewardText1.GetComponent<LocalizationHere>().numberText = 223;
                 RewardText1.GetComponent<LocalizationHere>().localHere();
             }
-            else if (FullReward > 60000)
+            else if (FullReward >= 60000)
             {
                 RewardText1.GetComponent<LocalizationHere>().numberText = 230;
                 RewardText1.GetComponent<LocalizationHere>().localHere();
