@@ -137,7 +137,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        public GameObject gameObject;
+        public GameObject gameObject { get; internal set; }
         internal bool awoken, started;
 
         public Transform transform => gameObject.transform;
