@@ -26,7 +26,14 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public string text = "";
+        string value = "";
+
+        /// <summary>Null is kept as "", as the engine does.</summary>
+        public string text
+        {
+            get { return value; }
+            set { this.value = value ?? ""; }
+        }
     }
 
     public class Image : Graphic
