@@ -16,7 +16,8 @@ public static class Program
             if (Host.Ended)
                 break;
             Console.WriteLine("> " + step);
-            Host.Do(step);
+            try { Host.Do(step); }
+            catch (ArgumentException e) { Console.WriteLine(e.Message); }
         }
         Console.Write(Host.Screen());
         return 0;
