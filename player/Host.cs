@@ -35,7 +35,8 @@ public static class Host
         }
         else if (step.StartsWith("press="))
         {
-            Find(value).GetComponent<Button>().onClick.Invoke();
+            Button button = Find(value).GetComponent<Button>() ?? throw new ArgumentException("no button on " + value);
+            button.onClick.Invoke();
         }
         else if (step.StartsWith("key="))
         {
@@ -97,7 +98,7 @@ public static class Host
         throw new ArgumentException("no member " + member + " on " + target.name);
     }
 
-    /// <summary>One line per object: name, inactive, position if moved, text, sprite, colour, texture size, animator flags.</summary>
+    /// <summary>One line per object: name, inactive, position if moved, text, sprite, colour, grid columns, texture size, animator flags.</summary>
     public static string Screen()
     {
         var screen = new StringBuilder();
@@ -118,6 +119,9 @@ public static class Host
             Graphic graphic = go.GetComponent<Graphic>();
             if (graphic != null && graphic.color.ToString() != "(255, 255, 255, 255)")
                 line.Append(" colour=" + graphic.color);
+            GridLayoutGroup grid = go.GetComponent<GridLayoutGroup>();
+            if (grid != null)
+                line.Append(" columns=" + grid.constraintCount);
             if (go.GetComponent<RawImage>()?.texture is Texture2D texture)
                 line.Append(" texture=" + texture.size + " bytes");
             Animator animator = go.GetComponent<Animator>();

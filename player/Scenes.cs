@@ -18,7 +18,7 @@ public static class Scenes
         { "CardsInformationSceneHelper", Catalogue },
     };
 
-    public static string ServerUrl => Environment.GetEnvironmentVariable("SERVER_URL") ?? "http://localhost:5080/";
+    public static string ServerUrl => Environment.GetEnvironmentVariable("SERVER_URL") ?? "http://127.0.0.1:5080/";
 
     public static bool Known(string scene) => Builders.ContainsKey(scene) || scene == "ZeroScene";
 
@@ -109,6 +109,7 @@ public static class Scenes
         var entry = prefab.AddComponent<CardController>();
         Set(entry, "NameCard", Label("NameCard", prefab));
         Set(entry, "RawMiniImage", Obj("RawMiniImage", prefab).AddComponent<RawImage>());
+        prefab.AddComponent<Button>().onClick.AddListener(entry.UpdateBigImg);
 
         h.ScrollView = Obj("ScrollView");
         var adapter = h.ScrollView.AddComponent<ScrollViewAdapter>();

@@ -49,11 +49,17 @@ public class NewsHelper : MonoBehaviour {
 
         delimiter = '|';
 
-        if (language == "rus")
+        // No stored news for the language yet splits into one empty field; the item is then an
+        // unused slot.
+        if (language == "rus" && RuNews == "" || language == "eng" && EnNews == "")
+        {
+            IconNews = "0";
+        }
+        else if (language == "rus")
         {
             substrings = RuNews.Split(delimiter);
             // Item n uses fields 3n-2, 3n-1 and 3n; for example, item 2 uses fields 4, 5 and 6.
-            // Field 0 is the version, so numberNews 0 gives index -2 and throws.
+            // Field 0 is the version, so items are numbered from 1.
             IconNews = substrings[(numberNews * 3) - 2];
             NameNews.text = substrings[(numberNews*3) - 1];
             TextNews = substrings[numberNews*3];

@@ -22,7 +22,7 @@ public static class SaveSystem
     static void Load()
     {
         if (loadedPath != SavePath)
-            {
+        {
             loadedPath = SavePath;
             values = JsonConvert.DeserializeObject<Dictionary<string, string>>(Resources.Load<TextAsset>("DefaultSave").text);
             saved = File.Exists(loadedPath)

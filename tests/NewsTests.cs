@@ -12,6 +12,7 @@ public class NewsTests : Play
         Host.Start("MainScene");
         Assert.False(Active("LoadBG"));
         Assert.Equal("Save Local Data: False", Text("SaveLocalData"));
+        Assert.DoesNotContain(Enumerable.Range(1, 20), i => Active("NewsItem" + i));
         Steps("Data");
         Assert.StartsWith("3|1|Stand-in server is up|", PlayerPrefs.GetString("EnNews"));
         Assert.NotEqual(0, SaveSystem.GetInt("LastUpdateData"));

@@ -26,6 +26,8 @@ namespace UnityEngine
                     {
                         if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object mapped))
                             f.SetValue(c, mapped);
+                        else if (f.GetValue(c) is Events.UnityEvent e)
+                            f.SetValue(c, e.Copy(map));
                     }
                 }
             }

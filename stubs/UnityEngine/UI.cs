@@ -1,5 +1,7 @@
 // Stand-in for the Unity UI components and events that the scripts use. Nothing is drawn.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -7,8 +9,17 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
+
+        /// <summary>A prefab's copy: listeners on copied objects call the copies, as the engine's persistent calls do.</summary>
+        internal UnityEvent Copy(Dictionary<Object, Object> map)
+        {
+            var copy = (UnityEvent)MemberwiseClone();
+            copy.listeners = listeners.Select(l => l.Target is Object o && map.TryGetValue(o, out Object m)
+                ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), m, l.Method) : l).ToList();
+            return copy;
+        }
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
