@@ -22,6 +22,9 @@ public class CatalogueTests : Play
         int[] types = Table("TypeCard");
         Assert.Equal(Enumerable.Range(1, 245), Visible());
         Assert.Equal(246, Camera<CardsInformationSceneHelper>().AllCards);
+        string Shown(int id, string part) => Part("Card" + id, part).GetComponent<Text>().text;
+        Assert.Equal(245, Enumerable.Range(1, 245).Select(id => Shown(id, "NameCard")).Distinct().Count());
+        Assert.Equal(130, Enumerable.Range(43, 130).Select(id => Shown(id, "BasicDescription")).Distinct().Count());
         foreach (int id in new[] { 1, 31, 43, 44, 45 })
         {
             bool unit = types[id] == 1 || types[id] == 4;
@@ -84,10 +87,9 @@ public class CatalogueTests : Play
         Host.Start("CardsInformationSceneHelper");
         var grid = Obj("ContentCard").GetComponent<GridLayoutGroup>();
         Steps("press=HeroButton");
-        int heroes = Camera<CardsInformationSceneHelper>().AllCards;
-        Assert.Equal(0, heroes % 5);
+        Assert.Equal(42, Camera<CardsInformationSceneHelper>().AllCards);
         Steps("Sort");
-        Assert.Equal(heroes / 5, grid.constraintCount);
+        Assert.Equal(9, grid.constraintCount);
         Assert.False(Active("SortHorizontal"));
         Assert.True(Active("SortVertical"));
         Steps("press=NeutralButton");
