@@ -24,9 +24,10 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object mapped))
+                        object value = f.GetValue(c);
+                        if (value is Object o && map.TryGetValue(o, out Object mapped))
                             f.SetValue(c, mapped);
-                        else if (f.GetValue(c) is Events.UnityEvent e)
+                        else if (value is Events.UnityEvent e)
                             f.SetValue(c, e.Copy(map));
                     }
                 }

@@ -20,6 +20,7 @@ namespace UnityEngine.Events
                 ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), m, l.Method) : l).ToList();
             return copy;
         }
+
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
