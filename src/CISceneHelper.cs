@@ -108,7 +108,8 @@ public class CISceneHelper : MonoBehaviour
 
     /// <summary>
     /// After 20 seconds the counters reset; after 20 more the list is cleared and rebuilt. The
-    /// closing StopAllCoroutines also ends a filter debounce still running.
+    /// closing StopAllCoroutines also ends a filter debounce still running, so its flag is cleared
+    /// first.
     /// </summary>
     IEnumerator IEFixCrash()
     {
@@ -131,6 +132,7 @@ public class CISceneHelper : MonoBehaviour
         ScrollView.GetComponent<ScrollViewAdapter>().ClearContent();
         ScrollView.GetComponent<ScrollViewAdapter>().UpdateItems();
         BoolFixCrash = false;
+        PressFilter = false;
         StopAllCoroutines();
     }
 

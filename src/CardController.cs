@@ -193,9 +193,9 @@ public class CardController : MonoBehaviour
             yield return www;
             Texture2D texture = www.texture;
             RawMiniImage.texture = texture;
-            // Images are counted and saved only when the "LoadData" setting is on; otherwise each
-            // visit downloads them again.
-            if (LoadData == true)
+            // Images are counted and saved only when the "LoadData" setting is on and the download
+            // worked; otherwise each visit downloads them again.
+            if (LoadData == true && www.error == null)
             {
                 SceneHelper.GetComponent<CISceneHelper>().counter++;
                 SceneHelper.GetComponent<CISceneHelper>().UpdateLoadPanel();
@@ -288,13 +288,13 @@ public class CardController : MonoBehaviour
         if (Size == "Big")
         {
             bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + NameCards + Size + Language + ".jpg");
-            // An empty file is deleted and fetched again, but this method still goes on to build a
-            // texture from the empty bytes.
+            // An empty file is deleted and fetched again, and no texture is built from it.
             if (bytes.Length == 0)
             {
                 Debug.Log(NameCards + Size + " Изображение битое!");
                 System.IO.File.Delete(Application.persistentDataPath + "/" + NameCards + Size + Language + ".jpg");
                 UpdateBigImg();
+                return;
             }
         }
         if (Size == "Mini")
@@ -305,6 +305,7 @@ public class CardController : MonoBehaviour
                 Debug.Log(NameCards + Size + " Изображение битое!");
                 System.IO.File.Delete(Application.persistentDataPath + "/" + NameCards + Size + ".jpg");
                 StartCoroutine(UpdateRawMiniImage());
+                return;
             }
 
         }
@@ -330,11 +331,16 @@ public class CardController : MonoBehaviour
                 TypeText.GetComponent<Text>().text = ref_type;
             }
 
-            // Only "Hero" cards show a linked card, and its big image must already be cached in
-            // the current language or ReadAllBytes throws.
+            // Only "Hero" cards show a linked card; its big image comes from the network when it
+            // is not cached in the current language.
             if (CardType != "Hero")
             {
                 LinkedCard.gameObject.SetActive(false);
+            }
+            else if (System.IO.File.Exists(Application.persistentDataPath + "/" + SLinkedCardName + "Big" + Language + ".jpg") == false)
+            {
+                LinkedCard.gameObject.SetActive(true);
+                StartCoroutine(UpdateLinkedCard());
             }
             else
             {
@@ -345,6 +351,13 @@ public class CardController : MonoBehaviour
                 LinkedCard.GetComponent<RawImage>().texture = textureLnk;
             }
         }
+    }
+
+    IEnumerator UpdateLinkedCard()
+    {
+        WWW www2 = new WWW(SLinkedCardImg);
+        yield return www2;
+        LinkedCard.GetComponent<RawImage>().texture = www2.texture;
     }
 
     public void UpdateBigImg()
@@ -374,7 +387,7 @@ public class CardController : MonoBehaviour
                 WWW www = new WWW(SRawBigImage);
                 yield return www;
                 Texture2D texture = www.texture;
-                if (LoadData == true)
+                if (LoadData == true && www.error == null)
                 {
                     SceneHelper.GetComponent<CISceneHelper>().counter++;
                     SceneHelper.GetComponent<CISceneHelper>().UpdateLoadPanel();
@@ -414,7 +427,7 @@ public class CardController : MonoBehaviour
                 WWW www = new WWW(SRawBigImage);
                 yield return www;
                 Texture2D texture = www.texture;
-                if (LoadData == true)
+                if (LoadData == true && www.error == null)
                 {
                     SceneHelper.GetComponent<CISceneHelper>().counter++;
                     SceneHelper.GetComponent<CISceneHelper>().UpdateLoadPanel();
@@ -471,7 +484,7 @@ public class CardController : MonoBehaviour
             yield return www;
             texture = www.texture;
             GetComponent<RawImage>().texture = texture;
-            if (LoadData == true)
+            if (LoadData == true && www.error == null)
             {
                 // SceneHelper is set only in UpdateInfoCard, so this line needs that method to
                 // have run first.

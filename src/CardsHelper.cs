@@ -64,6 +64,11 @@ public class CardsHelper : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
         FilterSetup();
         SettingValues();
+        // An empty slot was counted at Start but stays hidden.
+        if (TypeCard == 0)
+        {
+            SceneHelper.GetComponent<CardsInformationSceneHelper>().AllCards--;
+        }
     }
 
     void Update()
@@ -208,9 +213,9 @@ public class CardsHelper : MonoBehaviour
                 gameObject.SetActive(false);
             }
         }
-        // With all filters off every card is shown again, so turning off the last filter returns
-        // to the full catalogue.
-        if(!activHeroButton && !activSpellButton && !activImprovementButton && !activNeutralButton && !activItemButton)
+        // With all filters off every card but the empty slots is shown again, so turning off the
+        // last filter returns to the full catalogue.
+        if(TypeCard != 0 && !activHeroButton && !activSpellButton && !activImprovementButton && !activNeutralButton && !activItemButton)
         {
             gameObject.SetActive(true);
             SceneHelper.GetComponent<CardsInformationSceneHelper>().AllCards += 1;

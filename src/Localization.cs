@@ -137,7 +137,7 @@ public class Localization : MonoBehaviour
         localizationRus[82] = "Уничтожьте другого союзника и возьмите карту. Если у этого союзника 6 или более Атаки, возьмите дополнительную карту.";
         localizationRus[83] = "Duel";
         localizationRus[84] = "Chen";
-        localizationRus[85] = "New Orders";
+        localizationRus[85] = "Battlefield Control";
         localizationRus[86] = "Take Aim";
         localizationRus[87] = "Viscous Nasal Goo";
         localizationRus[88] = "Fahrvhanthe Dreamer";
@@ -896,7 +896,7 @@ public class Localization : MonoBehaviour
         localizationEng[222] = "Great result!";
         localizationEng[223] = "Unthinkable!";
         localizationEng[224] = "Oops...";
-        localizationEng[225] = "It seems that someone is trying to play by the rules!";
+        localizationEng[225] = "It seems that someone is trying to play against the rules!";
         localizationEng[226] = "Try again!";
         localizationEng[227] = "Next time, lucky!";
         localizationEng[228] = "In the Card Information section, you can learn new maps";
@@ -914,7 +914,7 @@ public class Localization : MonoBehaviour
         localizationEng[238] = "Selfish Cleric";
         localizationEng[239] = "Fully heal Selfish Cleric after the combat phase.";
         localizationEng[240] = "Obliterating Orb";
-        localizationEng[241] = "ObliteratingOrb";
+        localizationEng[241] = "Condemn an enemy improvement.";
         localizationEng[242] = "Timbersaw";
         localizationEng[243] = "Timbersaw has +1 Armor for each of its attackers.";
         localizationEng[244] = "Ursa";

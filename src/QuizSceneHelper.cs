@@ -548,7 +548,7 @@ public class QuizSceneHelper : MonoBehaviour
             {
                 Debug.Log("Время вышло!");
 
-                if (!BoolTimeOut2 && OpenCardsCharacteristic)
+                if (!BoolTimeOut2 && OpenCardsCharacteristic && !ChooseDescription)
                 {
                     CalculationReward();
 

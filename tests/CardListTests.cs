@@ -123,6 +123,17 @@ public class CardListTests : Play
         Assert.True(Bytes(Obj("RawBigImage")) > 0);
         Assert.Equal("After Axe is attacked, deal 2 damage to each enemy neighbor.", Text("CardText"));
         Assert.True(Bytes(Obj("LinkedCard")) > 0);
+
+        File.Delete(Path.Combine(DataPath, "Berserker's CallBig.jpg"));
+        Obj("LinkedCard").SetActive(false);
+        Steps("Axe.UpdateBigImg");
+        Assert.True(Active("LinkedCard"));
+        Assert.True(Bytes(Obj("LinkedCard")) > 0);
+
+        File.Delete(Path.Combine(DataPath, "AxeMini.jpg"));
+        Steps("Axe.SRawMiniImage=http://127.0.0.1:1/axe_mini.jpg", "Axe.UpdateInfoCard");
+        Assert.False(File.Exists(Path.Combine(DataPath, "AxeMini.jpg")));
+        Assert.Equal(0, Camera<CISceneHelper>().counter);
     }
 
     [Fact]
@@ -151,9 +162,15 @@ public class CardListTests : Play
         Assert.Equal(0, h.counterAll);
         Assert.Equal("Search for new data...", Text("counterText"));
         GameObject before = Obj("Axe");
-        Engine.Run(20.5);
+        Engine.Run(19);
+        h.ChangeFilter("ButtonHero");
+        Engine.Run(1.5);
         Assert.False(h.BoolFixCrash);
         Assert.NotSame(before, Obj("Axe"));
+        Assert.Equal(3, Entries().Length);
+        Engine.Run(1);
+        h.ChangeFilter("ButtonHero");
+        Engine.Run(1);
         Assert.Equal(12, Entries().Length);
     }
 

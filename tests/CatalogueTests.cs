@@ -21,7 +21,7 @@ public class CatalogueTests : Play
         Host.Start("CardsInformationSceneHelper");
         int[] types = Table("TypeCard");
         Assert.Equal(Enumerable.Range(1, 245), Visible());
-        Assert.Equal(246, Camera<CardsInformationSceneHelper>().AllCards);
+        Assert.Equal(245, Camera<CardsInformationSceneHelper>().AllCards);
         string Shown(int id, string part) => Part("Card" + id, part).GetComponent<Text>().text;
         Assert.Equal(245, Enumerable.Range(1, 245).Select(id => Shown(id, "NameCard")).Distinct().Count());
         Assert.Equal(130, Enumerable.Range(43, 130).Select(id => Shown(id, "BasicDescription")).Distinct().Count());
@@ -77,8 +77,8 @@ public class CatalogueTests : Play
         Steps("press=SpellButton");
         Assert.Equal(Enumerable.Range(0, 246).Where(id => types[id] == 1 || types[id] == 2), Visible());
         Steps("press=HeroButton", "press=SpellButton");
-        Assert.Equal(Enumerable.Range(0, 246), Visible());
-        Assert.Equal(246, h.AllCards);
+        Assert.Equal(Enumerable.Range(1, 245), Visible());
+        Assert.Equal(245, h.AllCards);
     }
 
     [Fact]

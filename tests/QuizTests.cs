@@ -54,20 +54,23 @@ public class QuizTests : Play
         Assert.Equal("1", Text("PlayedAQuizCharacteristics"));
     }
 
-    [Fact]
-    public void TheTimerEndsTheRound()
+    [Theory]
+    [InlineData("ChooseCharacteristic", "Click", "ObjectChooseCharacteristic")]
+    [InlineData("CorrectDescription", "ClickChooseDescription", "ObjectChooseDescription")]
+    public void TheTimerEndsTheRound(string open, string deal, string panel)
     {
         Save("BestResult", "5000");
         Save("AverageResult", "2000");
         Host.Start("QuizScene");
-        Steps("ChooseCharacteristic", "Click");
+        Steps(open, deal);
         Engine.Run(20);
         Assert.True(Obj("RewardImg").GetComponent<Animator>().GetBool("Open"));
         Assert.Equal("Could be better :)", Text("RewardText1"));
         Assert.Equal("-1000", Text("RewardText4"));
         Assert.Equal("downArrow", Obj("RewardUpDown").GetComponent<Image>().sprite.name);
         Assert.Equal(1000, SaveSystem.GetInt("AverageResult"));
-        Assert.Equal(new Vector3(0, 2000, 0), Pos("ObjectChooseCharacteristic"));
+        Assert.Equal(1, SaveSystem.GetInt("NumberOfQuizzesPlayed"));
+        Assert.Equal(new Vector3(0, 2000, 0), Pos(panel));
     }
 
     [Fact]

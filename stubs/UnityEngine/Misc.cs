@@ -165,12 +165,13 @@ namespace UnityEngine
         public byte[] bytes => request.Result;
         public string text => Encoding.UTF8.GetString(bytes);
 
+        /// <summary>As in the engine, a failed request gives a small question-mark placeholder.</summary>
         public Texture2D texture
         {
             get
             {
                 var texture = new Texture2D(2, 2);
-                texture.LoadImage(bytes);
+                texture.LoadImage(error == null ? bytes : Encoding.ASCII.GetBytes("?"));
                 return texture;
             }
         }
