@@ -10,7 +10,6 @@ public class AnswerController : MonoBehaviour {
 
     public string card_text;
 
-    private string NewCard_text;
     /// <summary>
     /// The white bold span is mapped to orange, not white.
     /// </summary>
@@ -48,64 +47,51 @@ public class AnswerController : MonoBehaviour {
             // Otherwise a span is left as raw text.
             if (card_text.IndexOf(boldText) > -1)
             {
-                NewCard_text = card_text.Replace(boldText, newBoldText);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(boldText, newBoldText);
 
-                NewCard_text = card_text.Replace(spanText, newSpanText);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(spanText, newSpanText);
 
             }
             else if (card_text.IndexOf(TextBlue) > -1)
             {
-                NewCard_text = card_text.Replace(TextBlue, newTextBlue);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(TextBlue, newTextBlue);
 
-                NewCard_text = card_text.Replace(spanText, newSpanText);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(spanText, newSpanText);
 
             }
             else if (card_text.IndexOf(TextBlack) > -1)
             {
-                NewCard_text = card_text.Replace(TextBlack, newTextBlack);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(TextBlack, newTextBlack);
 
-                NewCard_text = card_text.Replace(spanText, newSpanText);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(spanText, newSpanText);
 
             }
             else if (card_text.IndexOf(TextRed) > -1)
             {
-                NewCard_text = card_text.Replace(TextRed, newTextRed);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(TextRed, newTextRed);
 
-                NewCard_text = card_text.Replace(spanText, newSpanText);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(spanText, newSpanText);
 
             }
             else if (card_text.IndexOf(TextGreen) > -1)
             {
-                NewCard_text = card_text.Replace(TextGreen, newTextGreen);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(TextGreen, newTextGreen);
 
-                NewCard_text = card_text.Replace(spanText, newSpanText);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(spanText, newSpanText);
 
             }
             // The three break spellings are handled one by one because Replace is case-sensitive.
             if (card_text.IndexOf(Line) > -1)
             {
-                NewCard_text = card_text.Replace(Line, newLine);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(Line, newLine);
             }
             if (card_text.IndexOf(Line1) > -1)
             {
-                NewCard_text = card_text.Replace(Line1, newLine);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(Line1, newLine);
             }
             if (card_text.IndexOf(Line2) > -1)
             {
-                NewCard_text = card_text.Replace(Line2, newLine);
-                card_text = NewCard_text;
+                card_text = card_text.Replace(Line2, newLine);
             }
         }
         LoadAnswer();

@@ -94,7 +94,6 @@ public class CardController : MonoBehaviour
     /// </summary>
     public void UpdateInfoCard()
     {
-        bool test = true;
         CardInformationScene = true;
         SceneHelper = GameObject.Find("Main Camera");
         RawBigImage = SceneHelper.GetComponent<CISceneHelper>().RawBigImage;
@@ -105,19 +104,19 @@ public class CardController : MonoBehaviour
         NameCard.text = SNameCard;
         // Only the first colour flag that is true sets the tint; a card with several flags gets
         // the earliest one in this order.
-        if (is_black == test)
+        if (is_black == true)
         {
             GetComponent<Image>().color = new Color32(49, 42, 45, 210);
         }
-        else if (is_green == test)
+        else if (is_green == true)
         {
             GetComponent<Image>().color = new Color32(89, 118, 63, 210);
         }
-        else if (is_red == test)
+        else if (is_red == true)
         {
             GetComponent<Image>().color = new Color32(143, 55, 47, 180);
         }
-        else if (is_blue == test)
+        else if (is_blue == true)
         {
             GetComponent<Image>().color = new Color32(34, 95, 127, 180);
         }

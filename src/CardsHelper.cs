@@ -34,11 +34,10 @@ public class CardsHelper : MonoBehaviour
     {
         if (SceneCardsInformation)
         {
-            string valuetext = gameObject.name;
             // The first run of digits in the object's name becomes the card id, so "Card12" gives
             // 12 and "Card1_5" gives 1. With no digits the inspector value of AutomaticIdCard is
             // kept.
-            Match match = Regex.Match(valuetext, @"\d{1,}");
+            Match match = Regex.Match(gameObject.name, @"\d{1,}");
             if (match.Success) {
                 AutomaticIdCard = Convert.ToInt32(match.Value);
             }

@@ -116,14 +116,9 @@ public class CardsInformationSceneHelper : MonoBehaviour
         if (SortHorizont == false) {
 
             // Divide by 5f so the fraction survives; with integer division 12 cards would give 2
-            // instead of 3.
-            float ii = AllCards / 5f;
-
-		    // Rounds up so a partial group still gets its own slot: 2.4 becomes 3, and 0 cards
-		    // gives 0.
-		    double x = Math.Ceiling(ii);
-
-            ContentCard.GetComponent<GridLayoutGroup>().constraintCount = (int)x;
+            // instead of 3. Rounds up so a partial group still gets its own slot: 2.4 becomes 3,
+            // and 0 cards gives 0.
+            ContentCard.GetComponent<GridLayoutGroup>().constraintCount = (int)Math.Ceiling(AllCards / 5f);
         }
     }
 }

@@ -576,7 +576,7 @@ public class QuizSceneHelper : MonoBehaviour
 
             // A new best wins over the tier messages below, so a record round shows text 231 and
             // not its score tier.
-            if (BestResult < System.Convert.ToInt32(FullReward))
+            if (BestResult < FullReward)
             {
                 RewardText1.GetComponent<LocalizationHere>().numberText = 231;
                 RewardText1.GetComponent<LocalizationHere>().localHere();
