@@ -19,8 +19,8 @@ public class AnswerController : MonoBehaviour {
     private string TextRed = "<span style='font-weight:bold;color:#c2352d;'>";
     private string TextGreen = "<span style='font-weight:bold;color:#479036;'>";
     private string Line = "<br/>";
-    private string Line1 = "<BR/>";
-    private string Line2 = "<br>";
+    private string LineUpper = "<BR/>";
+    private string LineNoSlash = "<br>";
     private string newLine = "\n";
 
     private string newBoldText = "<b><color=orange>";
@@ -85,13 +85,13 @@ public class AnswerController : MonoBehaviour {
             {
                 card_text = card_text.Replace(Line, newLine);
             }
-            if (card_text.IndexOf(Line1) > -1)
+            if (card_text.IndexOf(LineUpper) > -1)
             {
-                card_text = card_text.Replace(Line1, newLine);
+                card_text = card_text.Replace(LineUpper, newLine);
             }
-            if (card_text.IndexOf(Line2) > -1)
+            if (card_text.IndexOf(LineNoSlash) > -1)
             {
-                card_text = card_text.Replace(Line2, newLine);
+                card_text = card_text.Replace(LineNoSlash, newLine);
             }
         }
         LoadAnswer();

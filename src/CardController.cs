@@ -67,7 +67,7 @@ public class CardController : MonoBehaviour
     /// Both spellings of the break tag are listed because string.Replace is case-sensitive.
     /// </summary>
     private string Line = "<br/>";
-    private string Line1 = "<BR/>";
+    private string LineUpper = "<BR/>";
     private string newLine = "\n";
     private string newBoldText = "<b><color=orange>";
     private string newTextBlue = "<b><color=blue>";
@@ -168,9 +168,9 @@ public class CardController : MonoBehaviour
             NewScardtext = Scardtext.Replace(Line, newLine);
             Scardtext = NewScardtext;
         }
-        if (Scardtext.IndexOf(Line1) > -1)
+        if (Scardtext.IndexOf(LineUpper) > -1)
         {
-            NewScardtext = Scardtext.Replace(Line1, newLine);
+            NewScardtext = Scardtext.Replace(LineUpper, newLine);
             Scardtext = NewScardtext;
         }
     }
@@ -354,9 +354,9 @@ public class CardController : MonoBehaviour
 
     IEnumerator UpdateLinkedCard()
     {
-        WWW www2 = new WWW(SLinkedCardImg);
-        yield return www2;
-        LinkedCard.GetComponent<RawImage>().texture = www2.texture;
+        WWW www = new WWW(SLinkedCardImg);
+        yield return www;
+        LinkedCard.GetComponent<RawImage>().texture = www.texture;
     }
 
     public void UpdateBigImg()

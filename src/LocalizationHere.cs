@@ -16,10 +16,10 @@ public class LocalizationHere : MonoBehaviour {
 
 	void Awake() 
 	{
-		StartCoroutine(localHere1()); 
+		StartCoroutine(localHereDelayed()); 
 	}
 
-	IEnumerator localHere1() 
+	IEnumerator localHereDelayed() 
     {
 	 // The 0.3 s wait lets the "Localization" object exist before GameObject.Find runs; without it
 	 // Find can return null and the lookup throws.

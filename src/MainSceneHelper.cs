@@ -72,7 +72,7 @@ public class MainSceneHelper : MonoBehaviour
     public string SFeedbackText;
     public string SFeedbackEmail;
 
-    private int unixTime;
+    private int currentTime;
     private int lastUpdateData;
 
     public Text YourNickname;
@@ -114,9 +114,9 @@ public class MainSceneHelper : MonoBehaviour
             versionnews = substrings[0] == "" ? 0 : Convert.ToInt32(substrings[0]);
         }
 
-        // Seconds since 3 Feb 2018 UTC, not the Unix epoch. An int holds about 68 years of
+        // Seconds since 3 Feb 2018 UTC. An int holds about 68 years of
         // seconds, so this cast stays in range until the 2080s.
-        unixTime = (int)((DateTime.UtcNow - new DateTime(2018, 2, 3)).TotalSeconds);
+        currentTime = (int)((DateTime.UtcNow - new DateTime(2018, 2, 3)).TotalSeconds);
 
         lastUpdateData = SaveSystem.GetInt("LastUpdateData");
 
@@ -485,7 +485,7 @@ public class MainSceneHelper : MonoBehaviour
     /// </summary>
     public void Data()
     {
-        SaveSystem.SetInt("LastUpdateData", unixTime);
+        SaveSystem.SetInt("LastUpdateData", currentTime);
         SaveSystem.SaveToDisk("Обновление новостей");
         WWWForm form = new WWWForm();
 

@@ -84,7 +84,7 @@ public class NewsHelper : MonoBehaviour {
 
     public void OnClickNews()
     {
-        StartCoroutine(CostilText());
+        StartCoroutine(ShowNewsText());
         
     }
 
@@ -92,7 +92,7 @@ public class NewsHelper : MonoBehaviour {
     /// Sets the text, waits a frame-scale 0.1 s with the panel parked at y = 2400, and then sets it
     /// again and shows the panel, so the text is laid out before it becomes visible.
     /// </summary>
-    IEnumerator CostilText()
+    IEnumerator ShowNewsText()
     {
         SceneHelper.GetComponent<MainSceneHelper>().NewsText.text = string.Empty;
         yield return new WaitForSeconds(0.1f);
