@@ -415,10 +415,7 @@ public class CardController : MonoBehaviour
                     LinkedCard.gameObject.SetActive(true);
                     // The linked card's image always comes from the network here, even if a cached
                     // copy exists.
-                    WWW www2 = new WWW(SLinkedCardImg);
-                    yield return www2;
-                    Texture2D texture2 = www2.texture;
-                    LinkedCard.GetComponent<RawImage>().texture = texture2;
+                    StartCoroutine(UpdateLinkedCard());
                 }
             }
             else
@@ -451,10 +448,7 @@ public class CardController : MonoBehaviour
                 else
                 {
                     LinkedCard.gameObject.SetActive(true);
-                    WWW www2 = new WWW(SLinkedCardImg);
-                    yield return www2;
-                    Texture2D texture2 = www2.texture;
-                    LinkedCard.GetComponent<RawImage>().texture = texture2;
+                    StartCoroutine(UpdateLinkedCard());
                 }
             }
         }
